@@ -129,7 +129,7 @@ namespace CPS_NoneDisplay.Data
                     if (name != null)
                     {
                         // Seeing the root "AT" element anywhere sets flag. Without it, nothing is
-                        // copied into dat, but the method still returns true.
+                        // copied into dat and the method returns false.
                         if (!(name == theNameOfCompany))
                         {
                             if (name == "对讲机信息")
@@ -173,9 +173,6 @@ namespace CPS_NoneDisplay.Data
                             }
                             else if (name == "可编程按键")
                             {
-                                // These key values and the frequency codes below are stored only
-                                // in the scratch object. The copy-back step after parsing does not
-                                // transfer them to dat.
                                 application.dataSysInfor.PF1Short = int.Parse(reader.GetAttribute(0));
                                 application.dataSysInfor.PF1Long = int.Parse(reader.GetAttribute(1));
                                 application.dataSysInfor.PF2Short = int.Parse(reader.GetAttribute(2));
@@ -259,8 +256,46 @@ namespace CPS_NoneDisplay.Data
                     dat.dataSysInfor.Beep = application.dataSysInfor.Beep;
                     dat.dataSysInfor.THT = application.dataSysInfor.THT;
                     dat.dataSysInfor.WFTRD = application.dataSysInfor.WFTRD;
+                    dat.dataSysInfor.PF1Short = application.dataSysInfor.PF1Short;
+                    dat.dataSysInfor.PF1Long = application.dataSysInfor.PF1Long;
+                    dat.dataSysInfor.PF2Short = application.dataSysInfor.PF2Short;
+                    dat.dataSysInfor.PF2Long = application.dataSysInfor.PF2Long;
+                    dat.dataSysInfor.PF3Short = application.dataSysInfor.PF3Short;
+                    dat.dataSysInfor.PF3Long = application.dataSysInfor.PF3Long;
+                    dat.dataSysInfor.Frequency_measuring_code_1_1 = application.dataSysInfor.Frequency_measuring_code_1_1;
+                    dat.dataSysInfor.Frequency_measuring_code_1_2 = application.dataSysInfor.Frequency_measuring_code_1_2;
+                    dat.dataSysInfor.Frequency_measuring_code_2_1 = application.dataSysInfor.Frequency_measuring_code_2_1;
+                    dat.dataSysInfor.Frequency_measuring_code_2_2 = application.dataSysInfor.Frequency_measuring_code_2_2;
+                    dat.dataSysInfor.Frequency_measuring_code_3_1 = application.dataSysInfor.Frequency_measuring_code_3_1;
+                    dat.dataSysInfor.Frequency_measuring_code_3_2 = application.dataSysInfor.Frequency_measuring_code_3_2;
+                    dat.dataSysInfor.Frequency_measuring_code_4_1 = application.dataSysInfor.Frequency_measuring_code_4_1;
+                    dat.dataSysInfor.Frequency_measuring_code_4_2 = application.dataSysInfor.Frequency_measuring_code_4_2;
+                    dat.dataSysInfor.Frequency_measuring_code_5_1 = application.dataSysInfor.Frequency_measuring_code_5_1;
+                    dat.dataSysInfor.Frequency_measuring_code_5_2 = application.dataSysInfor.Frequency_measuring_code_5_2;
+                    dat.dataSysInfor.Frequency_measuring_code_6_1 = application.dataSysInfor.Frequency_measuring_code_6_1;
+                    dat.dataSysInfor.Frequency_measuring_code_6_2 = application.dataSysInfor.Frequency_measuring_code_6_2;
+                    dat.dataSysInfor.Frequency_measuring_code_7_1 = application.dataSysInfor.Frequency_measuring_code_7_1;
+                    dat.dataSysInfor.Frequency_measuring_code_7_2 = application.dataSysInfor.Frequency_measuring_code_7_2;
+                    dat.dataSysInfor.Frequency_measuring_code_8_1 = application.dataSysInfor.Frequency_measuring_code_8_1;
+                    dat.dataSysInfor.Frequency_measuring_code_8_2 = application.dataSysInfor.Frequency_measuring_code_8_2;
+                    dat.dataSysInfor.Frequency_measuring_code_9_1 = application.dataSysInfor.Frequency_measuring_code_9_1;
+                    dat.dataSysInfor.Frequency_measuring_code_9_2 = application.dataSysInfor.Frequency_measuring_code_9_2;
+                    dat.dataSysInfor.Frequency_measuring_code_10_1 = application.dataSysInfor.Frequency_measuring_code_10_1;
+                    dat.dataSysInfor.Frequency_measuring_code_10_2 = application.dataSysInfor.Frequency_measuring_code_10_2;
+                    dat.dataSysInfor.Frequency_measuring_code_11_1 = application.dataSysInfor.Frequency_measuring_code_11_1;
+                    dat.dataSysInfor.Frequency_measuring_code_11_2 = application.dataSysInfor.Frequency_measuring_code_11_2;
+                    dat.dataSysInfor.Frequency_measuring_code_12_1 = application.dataSysInfor.Frequency_measuring_code_12_1;
+                    dat.dataSysInfor.Frequency_measuring_code_12_2 = application.dataSysInfor.Frequency_measuring_code_12_2;
+                    dat.dataSysInfor.Frequency_measuring_code_13_1 = application.dataSysInfor.Frequency_measuring_code_13_1;
+                    dat.dataSysInfor.Frequency_measuring_code_13_2 = application.dataSysInfor.Frequency_measuring_code_13_2;
+                    dat.dataSysInfor.Frequency_measuring_code_14_1 = application.dataSysInfor.Frequency_measuring_code_14_1;
+                    dat.dataSysInfor.Frequency_measuring_code_14_2 = application.dataSysInfor.Frequency_measuring_code_14_2;
+                    dat.dataSysInfor.Frequency_measuring_code_15_1 = application.dataSysInfor.Frequency_measuring_code_15_1;
+                    dat.dataSysInfor.Frequency_measuring_code_15_2 = application.dataSysInfor.Frequency_measuring_code_15_2;
+                    dat.dataSysInfor.Frequency_measuring_code_16_1 = application.dataSysInfor.Frequency_measuring_code_16_1;
+                    dat.dataSysInfor.Frequency_measuring_code_16_2 = application.dataSysInfor.Frequency_measuring_code_16_2;
                 }
-                return true;
+                return flag;
             }
             catch
             {
