@@ -114,13 +114,14 @@ namespace CPS_NoneDisplay.Data
         public bool read(string path, DataApplication dat)
         {
             DataApplication application = new DataApplication();
+            XmlReader reader = null;
             try
             {
                 // num is the next channel slot. It goes up once per channel element, so channels
                 // fill slots in document order.
                 int num = 0;
                 bool flag = false;
-                XmlReader reader = XmlReader.Create(path);
+                reader = XmlReader.Create(path);
                 // Read() visits every node, including end tags, whitespace and the declaration.
                 // Only element names that match a branch are acted on.
                 while (reader.Read())
@@ -222,7 +223,7 @@ namespace CPS_NoneDisplay.Data
                         }
                     }
                 }
-                // The reader is closed only on this path. An exception above skips this line.
+                // An exception above skips this line; the catch closes the reader then.
                 reader.Close();
                 if (flag)
                 {
@@ -299,6 +300,10 @@ namespace CPS_NoneDisplay.Data
             }
             catch
             {
+                if (reader != null)
+                {
+                    reader.Close();
+                }
                 return false;
             }
         }
