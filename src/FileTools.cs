@@ -12,14 +12,14 @@ namespace CPS_NoneDisplay.Data
         /// false if any section throws; the writer is closed either way, but the stream itself is
         /// left open for the caller.
         /// </summary>
-        public bool save(Stream path, DataApplication dat)
+        public bool save(Stream stream, DataApplication dat)
         {
             bool flag = false;
             XmlWriterSettings settings = new XmlWriterSettings();
             settings.Indent = true;
             // Every attribute goes on its own line, so a saved file lists one setting per line.
             settings.NewLineOnAttributes = true;
-            XmlWriter writer = XmlWriter.Create(path, settings);
+            XmlWriter writer = XmlWriter.Create(stream, settings);
             try
             {
                 writer.WriteStartDocument();
