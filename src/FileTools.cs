@@ -117,10 +117,10 @@ namespace CPS_NoneDisplay.Data
             XmlReader reader = null;
             try
             {
-                // num is the next channel slot. It goes up once per channel element, so channels
-                // fill slots in document order.
-                int num = 0;
-                bool flag = false;
+                // channelIndex is the next channel slot. It goes up once per channel element, so
+                // channels fill slots in document order.
+                int channelIndex = 0;
+                bool rootFound = false;
                 reader = XmlReader.Create(path);
                 // Read() visits every node, including end tags, whitespace and the declaration.
                 // Only element names that match a branch are acted on.
@@ -129,8 +129,8 @@ namespace CPS_NoneDisplay.Data
                     string name = reader.Name;
                     if (name != null)
                     {
-                        // Seeing the root "AT" element anywhere sets flag. Without it, nothing is
-                        // copied into dat and the method returns false.
+                        // Seeing the root "AT" element anywhere sets rootFound. Without it, nothing
+                        // is copied into dat and the method returns false.
                         if (!(name == theNameOfCompany))
                         {
                             if (name == "对讲机信息")
@@ -150,16 +150,16 @@ namespace CPS_NoneDisplay.Data
                             {
                                 // If the file has more channel elements than dataChannelInfor has
                                 // slots, the indexer throws and the whole load fails.
-                                application.dataChannelInfor[num].ChannelID = reader.GetAttribute(0);
-                                application.dataChannelInfor[num].RxFreq = reader.GetAttribute(1);
-                                application.dataChannelInfor[num].TxFreq = reader.GetAttribute(2);
-                                application.dataChannelInfor[num].RxCtsDcs = reader.GetAttribute(3);
-                                application.dataChannelInfor[num].TxCtsDcs = reader.GetAttribute(4);
-                                application.dataChannelInfor[num].PowerMode = int.Parse(reader.GetAttribute(5));
-                                application.dataChannelInfor[num].BandWide = int.Parse(reader.GetAttribute(6));
-                                application.dataChannelInfor[num].ScanAdd = int.Parse(reader.GetAttribute(7));
-                                application.dataChannelInfor[num].BusyLock = int.Parse(reader.GetAttribute(8));
-                                num++;
+                                application.dataChannelInfor[channelIndex].ChannelID = reader.GetAttribute(0);
+                                application.dataChannelInfor[channelIndex].RxFreq = reader.GetAttribute(1);
+                                application.dataChannelInfor[channelIndex].TxFreq = reader.GetAttribute(2);
+                                application.dataChannelInfor[channelIndex].RxCtsDcs = reader.GetAttribute(3);
+                                application.dataChannelInfor[channelIndex].TxCtsDcs = reader.GetAttribute(4);
+                                application.dataChannelInfor[channelIndex].PowerMode = int.Parse(reader.GetAttribute(5));
+                                application.dataChannelInfor[channelIndex].BandWide = int.Parse(reader.GetAttribute(6));
+                                application.dataChannelInfor[channelIndex].ScanAdd = int.Parse(reader.GetAttribute(7));
+                                application.dataChannelInfor[channelIndex].BusyLock = int.Parse(reader.GetAttribute(8));
+                                channelIndex++;
                             }
                             else if (name == "系统参数")
                             {
@@ -219,13 +219,13 @@ namespace CPS_NoneDisplay.Data
                         }
                         else
                         {
-                            flag = true;
+                            rootFound = true;
                         }
                     }
                 }
                 // An exception above skips this line; the catch closes the reader then.
                 reader.Close();
-                if (flag)
+                if (rootFound)
                 {
                     // Copies field by field instead of replacing objects, so existing references
                     // to dat's members stay valid.
@@ -296,7 +296,7 @@ namespace CPS_NoneDisplay.Data
                     dat.dataSysInfor.Frequency_measuring_code_16_1 = application.dataSysInfor.Frequency_measuring_code_16_1;
                     dat.dataSysInfor.Frequency_measuring_code_16_2 = application.dataSysInfor.Frequency_measuring_code_16_2;
                 }
-                return flag;
+                return rootFound;
             }
             catch
             {
